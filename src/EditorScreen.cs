@@ -374,7 +374,7 @@ namespace Cops_N_Robbers
 
             // F1 or Start toggles help. This check runs even while the palette or warning is open.
             if ((XNA_Global.keyHitOnce(Keys.F1) ||
-                XNA_Global.controllers[XNA_Global.masterIndex].buttonHitOnce(Buttons.Start)))
+                XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.Start)))
             {
                 if (instructionWindow.active)
                     instructionWindow.active = false;
@@ -383,7 +383,7 @@ namespace Cops_N_Robbers
             }
 
             if ((XNA_Global.keyHitOnce(Keys.Space) ||
-                XNA_Global.controllers[XNA_Global.masterIndex].buttonHitOnce(Buttons.Y)))
+                XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.Y)))
             {
                 if (pallette.active)
                     pallette.active = false;
@@ -416,7 +416,7 @@ namespace Cops_N_Robbers
             else if (triggerWarning)
             {
                 if ((XNA_Global.keyHitOnce(Keys.Y) ||
-                    XNA_Global.controllers[XNA_Global.masterIndex].buttonHitOnce(Buttons.A)))
+                    XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.A)))
                 {
                     // The save uses the current levelNum, so it runs before levelNum is changed by
                     // the page action below.
@@ -487,7 +487,7 @@ namespace Cops_N_Robbers
                 // action. This check also runs in the same frame as the Y check, after
                 // triggerWarning has already been cleared.
                 if ((XNA_Global.keyHitOnce(Keys.N) || 
-                    XNA_Global.controllers[XNA_Global.masterIndex].buttonHitOnce(Buttons.B)))
+                    XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.B)))
                 {
                     madeChanges = false;
                     triggerWarning = false;
@@ -548,7 +548,7 @@ namespace Cops_N_Robbers
             {
                 // Escape or Back with unsaved edits opens the prompt and defers the exit. With no
                 // edits, the editor leaves at once.
-                if ((XNA_Global.controllers[XNA_Global.masterIndex].buttonHitOnce(Buttons.Back) || (XNA_Global.keyHitOnce(Keys.Escape))))
+                if ((XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.Back) || (XNA_Global.keyHitOnce(Keys.Escape))))
                 {
                     if (madeChanges)
                     {
@@ -585,7 +585,7 @@ namespace Cops_N_Robbers
                     // stroke. Every paint marks the level as changed, even when the cell already
                     // held that piece.
                     if ((XNA_Global.ms.LeftButton == ButtonState.Pressed) ||
-                         (XNA_Global.controllers[XNA_Global.masterIndex].gamePadState.IsButtonDown(Buttons.A)))
+                         (XNA_Global.controllers[(int)XNA_Global.masterIndex].gamePadState.IsButtonDown(Buttons.A)))
                     {
                         // only allow one police station per level
                         if (Global.selectedDrawItem == MapPiece.PoliceStation)
@@ -614,15 +614,15 @@ namespace Cops_N_Robbers
 
                     // Right click or B picks the piece under the cursor as the current brush.
                     if (XNA_Global.mouseRightButtonHitOnce() || 
-                        XNA_Global.controllers[XNA_Global.masterIndex].buttonHitOnce(Buttons.B))
+                        XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.B))
                         Global.selectedDrawItem = levelMap[x, y];
                 }
 
                 if (XNA_Global.keyHitOnce(Keys.Up) ||
-                    XNA_Global.controllers[XNA_Global.masterIndex].buttonHitOnce(Buttons.DPadUp))
+                    XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.DPadUp))
                     Global.selectedDrawItem--;
                 if (XNA_Global.keyHitOnce(Keys.Down) ||
-                    XNA_Global.controllers[XNA_Global.masterIndex].buttonHitOnce(Buttons.DPadDown))
+                    XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.DPadDown))
                     Global.selectedDrawItem++;
 
                 // The brush cycles through the enum. Stepping below 0 wraps to SundayDriver, and
@@ -663,7 +663,7 @@ namespace Cops_N_Robbers
                 // 10 frames while the key is held, and resets only when a page is actually loaded.
                 pagetick++;
                 if (((XNA_Global.kbs.IsKeyDown(Keys.PageUp)) ||
-                    (XNA_Global.controllers[XNA_Global.masterIndex].gamePadState.IsButtonDown(Buttons.RightShoulder)))
+                    (XNA_Global.controllers[(int)XNA_Global.masterIndex].gamePadState.IsButtonDown(Buttons.RightShoulder)))
                     && (pagetick > 9))
                 {
                     if (madeChanges)
@@ -690,7 +690,7 @@ namespace Cops_N_Robbers
                     }
                 }
                 if (((XNA_Global.kbs.IsKeyDown(Keys.PageDown)) ||
-                        (XNA_Global.controllers[XNA_Global.masterIndex].gamePadState.IsButtonDown(Buttons.LeftShoulder)))
+                        (XNA_Global.controllers[(int)XNA_Global.masterIndex].gamePadState.IsButtonDown(Buttons.LeftShoulder)))
                         && (pagetick > 9))
                 {
                     if (madeChanges)
@@ -722,7 +722,7 @@ namespace Cops_N_Robbers
 
                 // S or X saves the current level and clears the unsaved flag.
                 if ((XNA_Global.keyHitOnce(Keys.S) ||
-                        XNA_Global.controllers[XNA_Global.masterIndex].buttonHitOnce(Buttons.X)))
+                        XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.X)))
                 {
                     WriteDataFile("level" + levelNum);
                     madeChanges = false;
@@ -730,7 +730,7 @@ namespace Cops_N_Robbers
 
                 // The tilde key or DPad right toggles the night preview drawn in Draw.
                 if ((XNA_Global.keyHitOnce(Keys.OemTilde) ||
-                    XNA_Global.controllers[XNA_Global.masterIndex].buttonHitOnce(Buttons.DPadRight)))
+                    XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.DPadRight)))
                 {
                        if (isDark)
                         isDark = false;
@@ -739,7 +739,7 @@ namespace Cops_N_Robbers
                 }
 
                 if ((XNA_Global.keyHitOnce(Keys.P) ||
-                    XNA_Global.controllers[XNA_Global.masterIndex].buttonHitOnce(Buttons.DPadLeft)))
+                    XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.DPadLeft)))
                 {
                     if (hidePoliceStation)
                         hidePoliceStation = false;

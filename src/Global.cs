@@ -80,6 +80,7 @@ namespace Cops_N_Robbers
         //////////////////////////////////////////////////////////////////////////
         #endregion
         public static GameState[] gameState = new GameState[3];
+        public static int currentIndex = 0;
         /// <summary>
         /// This is slot 1 as it stood at the end of the last Update. MusicHandling compares against
         /// it to spot a screen change, so it has to be written after MusicHandling runs.
