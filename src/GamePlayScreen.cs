@@ -713,7 +713,7 @@ namespace Cops_N_Robbers
             Global.pauseScreen.Update(gameTime);
 
             //run in game play screen only
-            if (Global.gameState[Global.currentIndex] != GameState.GamePlayScreen)
+            if (Global.gameState[Global.currentIndex] != GameState.None || Global.gameState[1] != GameState.GamePlayScreen)
                 return;
 
             //reset
@@ -721,7 +721,7 @@ namespace Cops_N_Robbers
                 GamePlayScreenReset();
 
             // This game-over branch runs every frame while lives are 0. It stops the looping or
-            // long effects, then drives the name entry box until A is pressed.
+            // long effects, then drives the name entry box until A or Enter is pressed.
             if (Global.player1.lives < 1)
             {
                 if (Global.blowOut_sfx_inst != null && Global.blowOut_sfx_inst.State == SoundState.Playing)
@@ -765,15 +765,16 @@ namespace Cops_N_Robbers
                 HighScoreEntry_sounds();
                 highScoreEntry.Update(gameTime, centerScreen);
 
-                // Pressing A commits the entry and saves the whole list. Leaving for the high
-                // score screen stops this branch from adding the score again.
-                if (XNA_Global.controllers[(int)XNA_Global.masterIndex].gamePadState.IsButtonDown(Buttons.A))
+                // Pressing A, or Enter, commits the entry and saves the whole list. Leaving for the
+                // high score screen stops this branch from adding the score again.
+                if (XNA_Global.controllers[(int)XNA_Global.masterIndex].gamePadState.IsButtonDown(Buttons.A) || highScoreEntry.HitEnter)
                 {
                     highScoreEntryDisplay = false;
 
                     //add new score
                     ScoreEntry newScore = new ScoreEntry(true);
-                    newScore.name = highScoreEntry.Message;
+                    // Enter has already moved the typed line into the entry's output.
+                    newScore.name = highScoreEntry.HitEnter ? highScoreEntry.Output() : highScoreEntry.Message;
                     newScore.score = Global.score;
                     Global.highScoreScreen.scoreList.Add(newScore);
                     SaveHighScores();

@@ -210,8 +210,9 @@ namespace Cops_N_Robbers
                 #endregion
 
                 #region Check if user is cancelling the pause
-                // Escape or Back closes the pause directly, without going through the Resume item.
-                if (XNA_Global.keyHitOnce(Keys.Escape) || XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.Back))
+                // Back closes the pause directly, without going through the Resume item. Escape is
+                // left to the toggle above, so the press that paused does not also unpause.
+                if (XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.Back))
                 {   // take away the pause
                     Global.gameState[0] = GameState.None;
                     selectedItem = 0;

@@ -40,7 +40,7 @@ namespace EasyStorage
             if (!promptPending)
                 return;
             promptPending = false;
-            rootPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Cops_N_Robbers");
+            rootPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Cops_N_Robbers");
             if (DeviceSelected != null)
                 DeviceSelected(this, EventArgs.Empty);
         }
