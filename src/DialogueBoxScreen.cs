@@ -70,10 +70,10 @@ namespace Cops_N_Robbers
                 // range that SoundEffectInstance accepts.
                 Global.menuSelect_sfx_inst.Volume = MathHelper.Clamp(Global.menuSelect_volume * Global.masterVolume.UI_Value, 0, 1); 
 
-                // What confirm does depends on the current state. Confirming from the start screen
-                // transition quits the game, while confirming from pause queues a transition back
-                // to the start screen.
-                if (Global.gameState[0] == GameState.Transition && Global.gameState[1] == GameState.StartScreen)
+                // What confirm does depends on the current state. Confirming on the start screen
+                // quits the game, while confirming from pause queues a transition back to the
+                // start screen.
+                if (Global.gameState[0] == GameState.None && Global.gameState[1] == GameState.StartScreen)
                 {
                     Global.exitGame = true;
                 }

@@ -129,8 +129,8 @@ namespace Cops_N_Robbers
 
         public void Update(GameTime gameTime)
         {
-            // Input is handled only while the game state is a transition into the credits screen.
-            if (Global.gameState[0] != GameState.Transition || Global.gameState[1] != GameState.CreditsScreen) return;
+            // Input is handled only while no transition is pending and this is the current scene.
+            if (Global.gameState[0] != GameState.None || Global.gameState[1] != GameState.CreditsScreen) return;
 
             if (XNA_Global.keyHitOnce(Keys.Escape) || XNA_Global.keyHitOnce(Keys.Space) ||
                 XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.A) ||
