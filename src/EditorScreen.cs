@@ -949,6 +949,8 @@ namespace Cops_N_Robbers
            }
 
            lines2 = lines.ToArray();
+           // Written beside the program, where TitleContainer reads the levels from.
+           File.WriteAllLines(Path.Combine(AppContext.BaseDirectory, "Content", "Levels", filename + ".csv"), lines2);
         }
 
         /// <summary>

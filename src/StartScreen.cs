@@ -125,7 +125,7 @@ namespace Cops_N_Robbers
             #endregion
 
             // The number of entries must match the indices used in the Update switch and the Draw
-            // layout. Index 1 is a blank spacer row.
+            // layout.
             int numOfEntries = 7;
 
             message = new string[numOfEntries];
@@ -139,9 +139,7 @@ namespace Cops_N_Robbers
             
 
             message[0] = "Play game";
-            // This is the blank spacer row. Navigation skips it, and Draw leaves a gap there
-            // instead of a button.
-            message[1] = "";
+            message[1] = "Level Editor";
             message[2] = "Options";
             message[3] = "Instructions";
             message[4] = "High Scores";
@@ -244,9 +242,6 @@ namespace Cops_N_Robbers
                         Global.menuUp_sfx_inst.Volume = MathHelper.Clamp(Global.menuUp_volume * Global.masterVolume.UI_Value, 0.0f, 1.0f);
 
                         selectedItem--;
-
-                        //this will have the effect of moving past any line that has blank text
-                        if (selectedItem == 1) { selectedItem--; }
                     }
                     if (XNA_Global.keyHitOnce(Keys.Down) ||
                         XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.DPadDown) ||
@@ -260,9 +255,6 @@ namespace Cops_N_Robbers
                         Global.menuDown_sfx_inst.Volume = MathHelper.Clamp(Global.menuDown_volume * Global.masterVolume.UI_Value, 0.0f, 1.0f);
 
                         selectedItem++;
-
-                        //this will have the effect of moving past any line that has blank text
-                        if (selectedItem == 1) { selectedItem++; }
                     }
                     // Wraps from above Play to Exit: -1 becomes 6. This relies on hiLiteColor and
                     // message having the same length.
@@ -293,7 +285,10 @@ namespace Cops_N_Robbers
                                 Global.gamePlayScreenReset = true; //Flag to tell the game play screen to reset itself
                                 Global.gameOver = false; //Reset this flag to tell the game it is not over so the game will start from the beginning
                                 break;
-                            case 1:
+                            case 1: //Level editor, opening on level 1
+                                Global.gameState[0] = GameState.Transition;
+                                Global.gameState[2] = GameState.EditorScreen;
+                                Global.editor1stLoad = true;
                                 break;
                             case 2:
                                 // This opens the volume slider. From the next frame on, Update
@@ -419,14 +414,6 @@ namespace Cops_N_Robbers
                 loc.Y -= (Global.font.LineSpacing * 2.5f - yOffset);
                 for (int i = 0; i < message.Length; i++)
                 {
-                    // The spacer row advances by one button height without drawing, keeping the
-                    // gap the same size as a button.
-                    if (i == 1)
-                    {
-                        loc.Y += Global.blueButton.Height;
-                        continue; //this tells program to skip spacing ling and go back to the loop
-                    }
-
                     Texture2D buttonImg = Global.blueButton;
                     // Red highlight means this row is selected, so the red button is drawn behind
                     // its text.

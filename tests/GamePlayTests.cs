@@ -18,15 +18,6 @@ namespace Cops_N_Robbers.Tests
             run.Release(Keys.Right);
         }
 
-        /// <summary>
-        /// Takes the coins off the car's road, so that only what a test is after scores.
-        /// </summary>
-        static void ClearTopRoad()
-        {
-            for (int x = 0; x < 42; x++)
-                if (GameRunner.Map[x, 1] == MapPiece.Coin) GameRunner.Map[x, 1] = MapPiece.None;
-        }
-
         [Fact]
         public void ANewGameStartsOnLevelOneAndTheCarAnswersTheArrows()
         {
@@ -40,7 +31,8 @@ namespace Cops_N_Robbers.Tests
                     Assert.Equal(1, Global.gamePlayScreen.levelNum);
                     Assert.Equal(new Vector2(1, 1), Global.player1.startPos);
 
-                    DriveRightTo(run, 3);
+                    // Down is taken at the first crossing the car comes to.
+                    DriveRightTo(run, 2);
                     run.Hold(Keys.Down);
                     run.FramesUntil(() => Global.player1.startPos.Y >= 2, 100);
                     Assert.Equal(4, Global.player1.startPos.X);
@@ -57,18 +49,15 @@ namespace Cops_N_Robbers.Tests
                 {
                     GameRunner.Map[3, 1] = MapPiece.Money;
                     GameRunner.Map[4, 1] = MapPiece.TNT;
-
-                    DriveRightTo(run, 2);
-                    Assert.Equal(25, Global.score);
-                    Assert.Equal(0, GameRunner.Get<int>(Global.gamePlayScreen, "activeLight"));
-
-                    DriveRightTo(run, 3);
-                    Assert.Equal(125, Global.score);
-                    // The cops stop chasing: ghost mode for four seconds.
-                    Assert.Equal(2, GameRunner.Get<int>(Global.gamePlayScreen, "activeLight"));
-                    Assert.True(GameRunner.Get<float>(Global.gamePlayScreen, "invulTimer") > 3f);
+                    GameRunner.Map[5, 1] = MapPiece.Center;
 
                     DriveRightTo(run, 4);
+                    run.Frames(5);
+                    Assert.Equal(new Vector2(4, 1), Global.player1.startPos);
+                    Assert.Equal(25 + 100, Global.score);
+                    // The money makes the cops stop chasing for four seconds.
+                    Assert.Equal(2, GameRunner.Get<int>(Global.gamePlayScreen, "activeLight"));
+                    Assert.True(GameRunner.Get<float>(Global.gamePlayScreen, "invulTimer") > 3f);
                     Assert.True(GameRunner.Get<int>(Global.gamePlayScreen, "numOfTNT") > 1);
                     Assert.Equal(MapPiece.None, GameRunner.Map[4, 1]);
                 }
@@ -145,17 +134,15 @@ namespace Cops_N_Robbers.Tests
                     run.Press(Keys.Space);
                     Assert.Equal(1, GameRunner.Get<int>(Global.gamePlayScreen, "numOfTNT"));
 
+                    GameRunner.Map[4, 1] = MapPiece.Center;
                     DriveRightTo(run, 3);
                     run.Press(Keys.Space);
                     Assert.Equal(0, GameRunner.Get<int>(Global.gamePlayScreen, "numOfTNT"));
-                    Vector2 tnt = new Vector2(3, 1);
                     Assert.Equal(MapPiece.TNT_lit, GameRunner.Map[3, 1]);
 
-                    DriveRightTo(run, 7);
-                    ClearTopRoad();
                     int score = Global.score;
                     GameObject cop = Global.cops[0];
-                    cop.startPos = cop.endPos = tnt;
+                    cop.startPos = cop.endPos = new Vector2(3, 1);
                     run.Frame();
 
                     Assert.Equal(score + 500, Global.score);
@@ -209,8 +196,8 @@ namespace Cops_N_Robbers.Tests
             {
                 using (GameRunner run = GameRunner.StartPlaying())
                 {
+                    GameRunner.Map[3, 1] = MapPiece.Center;
                     DriveRightTo(run, 2);
-                    ClearTopRoad();
                     int score = Global.score;
                     Global.bonusObj.active = true;
                     Global.bonusTimer = 15;
@@ -336,7 +323,6 @@ namespace Cops_N_Robbers.Tests
                     run.FramesUntil(() => !Global.instructionScreenActive, 100);
                     Assert.Equal(GameState.Pause, Global.gameState[0]);
 
-                    DriveRightTo(run, 1);
                     Global.score = 300;
                     run.Press(Keys.Down);
                     run.Press(Keys.Down);

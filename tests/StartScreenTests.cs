@@ -1,3 +1,4 @@
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
@@ -5,7 +6,7 @@ using Xunit;
 namespace Cops_N_Robbers.Tests
 {
     /// <summary>
-    /// The start menu's rows: 0 Play game, 1 blank, 2 Options, 3 Instructions, 4 High Scores,
+    /// The start menu's rows: 0 Play game, 1 Level Editor, 2 Options, 3 Instructions, 4 High Scores,
     /// 5 Credits, 6 Exit.
     /// </summary>
     public class StartScreenTests
@@ -38,7 +39,7 @@ namespace Cops_N_Robbers.Tests
         }
 
         [Fact]
-        public void UpAndDownSkipTheBlankRowAndWrap()
+        public void UpAndDownMoveTheRedRowAndWrap()
         {
             GameRunner.On(() =>
             {
@@ -46,7 +47,8 @@ namespace Cops_N_Robbers.Tests
                 {
                     Assert.Equal(0, Row);
                     run.Press(Keys.Down);
-                    Assert.Equal(2, Row);
+                    Assert.Equal(1, Row);
+                    Assert.Equal(Color.Red, GameRunner.Get<Color[]>(Global.startScreen, "hiLiteColor")[1]);
                     run.Press(Keys.Up);
                     Assert.Equal(0, Row);
                     run.Press(Keys.Up);
