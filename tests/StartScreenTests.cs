@@ -175,8 +175,14 @@ namespace Cops_N_Robbers.Tests
         {
             GameRunner.On(() =>
             {
-                using (GameRunner run = GameRunner.StartPlaying())
+                using (GameRunner run = GameRunner.StartAtMenu())
                 {
+                    Assert.Same(Global.music_StartScreen, MediaPlayer.Queue.ActiveSong);
+                    Assert.Equal(MediaState.Playing, MediaPlayer.State);
+
+                    run.Press(Keys.Space);
+                    run.FramesUntil(() => Global.gameState[1] == GameState.GamePlayScreen, 100);
+                    run.Frame();
                     Assert.Equal(SongPlaying.GamePlayScreen, Global.songPlaying);
                     Assert.Contains(MediaPlayer.Queue.ActiveSong, Global.songList);
 
