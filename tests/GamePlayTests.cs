@@ -351,10 +351,16 @@ namespace Cops_N_Robbers.Tests
                 {
                     Assert.True(Guide.IsTrialMode);
                     Assert.True(Global.isDemoMode);
-                    Guide.IsTrialMode = false;
-                    run.Frame();
-                    Assert.False(Global.isDemoMode);
-                    Guide.IsTrialMode = true;
+                    try
+                    {
+                        Guide.IsTrialMode = false;
+                        run.Frame();
+                        Assert.False(Global.isDemoMode);
+                    }
+                    finally
+                    {
+                        Guide.IsTrialMode = true;
+                    }
                 }
             });
         }
