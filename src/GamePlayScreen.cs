@@ -592,6 +592,7 @@ namespace Cops_N_Robbers
             // 2 means ghost: cops flee and no lights show until a coin or a TNT kill ends it.
             activeLight = 2;
 
+            Global.player1.active = true;
             Global.player1.startPos = Global.player1.startPoint;
             Global.player1.endPos = Global.player1.startPoint;
             Global.player1.rotation = 0;

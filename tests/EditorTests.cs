@@ -153,6 +153,28 @@ namespace Cops_N_Robbers.Tests
         }
 
         [Fact]
+        public void AGameAfterTheEditorsDeleteStillHasItsCar()
+        {
+            InEditor(run =>
+            {
+                run.Press(Keys.Delete);
+                run.Press(Keys.Escape);
+                run.Press(Keys.N);
+                run.FramesUntil(() => Global.gameState[0] == GameState.None && Global.gameState[1] == GameState.StartScreen, 100);
+                run.Frames(30);
+                run.Press(Keys.Up);
+                run.Press(Keys.Space);
+                run.FramesUntil(() => Global.gameState[0] == GameState.None && Global.gameState[1] == GameState.GamePlayScreen, 100);
+                run.FramesUntil(() => !GameRunner.Get<bool>(Global.gamePlayScreen, "isPreGame"), 300);
+
+                Assert.True(Global.player1.active);
+                run.Hold(Keys.Right);
+                run.FramesUntil(() => Global.player1.startPos.X >= 3, 100);
+                Assert.True(Global.score > 0);
+            });
+        }
+
+        [Fact]
         public void SSavesAndTheSavedFileLoadsBackAsTheSameMap()
         {
             InEditor(run =>
