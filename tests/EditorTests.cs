@@ -163,9 +163,7 @@ namespace Cops_N_Robbers.Tests
                 run.FramesUntil(() => Global.gameState[0] == GameState.None && Global.gameState[1] == GameState.StartScreen, 100);
                 run.Frames(30);
                 run.Press(Keys.Up);
-                run.Press(Keys.Space);
-                run.FramesUntil(() => Global.gameState[0] == GameState.None && Global.gameState[1] == GameState.GamePlayScreen, 100);
-                run.FramesUntil(() => !GameRunner.Get<bool>(Global.gamePlayScreen, "isPreGame"), 300);
+                run.PlayFromMenu();
 
                 Assert.True(Global.player1.active);
                 run.Hold(Keys.Right);
