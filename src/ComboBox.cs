@@ -135,6 +135,8 @@ namespace Cops_N_Robbers
                 size.Y = msgsize.Y;
 
             //update shape of the rectangles
+            selected.Dispose();
+            unselected.Dispose();
             selected = new Texture2D(graphDev, (int)size.X, (int)size.Y);//create new texture2d
             // The textures are rebuilt at the new size after every add.
             unselected = new Texture2D(graphDev, (int)size.X, (int)size.Y);//create new texture2d

@@ -593,18 +593,22 @@ namespace Cops_N_Robbers
                             // Before painting a new station, the old one is erased. Its cell is
                             // recovered from the pixel position Draw gave it. Draw sets that
                             // position at 136 + 24j - 2 and 72 + 24i - 12, so it is reversed here
-                            // with offsets 134 and 60: (24j + 134 - 134)/24 = j.
+                            // with offsets 134 and 60: (24j + 134 - 134)/24 = j. The position is
+                            // only Draw's while a station has been drawn, and the cell is only
+                            // erased while it still holds that station.
                             int tempX = (int)((Global.policeStation.startPos.X - 134.0f) / 24);
                             int tempY = (int)((Global.policeStation.startPos.Y - 60.0f) / 24);
 
-                            levelMap[tempX, tempY] = MapPiece.None;
+                            if (Global.policeStation.active && levelMap[tempX, tempY] == MapPiece.PoliceStation)
+                                levelMap[tempX, tempY] = MapPiece.None;
                         }
 
                         if (Global.selectedDrawItem == MapPiece.Player)
                         {
-                            // Only one player start is kept: the previous start cell is cleared
-                            // and startPoint moves to the painted cell.
-                            levelMap[(int)Global.player1.startPoint.X, (int)Global.player1.startPoint.Y] = MapPiece.None;
+                            // Only one player start is kept: the previous start cell is cleared,
+                            // if it still holds the start, and startPoint moves to the painted cell.
+                            if (levelMap[(int)Global.player1.startPoint.X, (int)Global.player1.startPoint.Y] == MapPiece.Player)
+                                levelMap[(int)Global.player1.startPoint.X, (int)Global.player1.startPoint.Y] = MapPiece.None;
                             Global.player1.startPoint.X = x;
                             Global.player1.startPoint.Y = y;
                         }

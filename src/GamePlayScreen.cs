@@ -88,6 +88,7 @@ namespace Cops_N_Robbers
         int numOfTNT = 0;
         bool isGettingCoins = false;
         int totalCoins;
+        int nextLifeScore = 10000;
         bool isDark = false;
         Color alpha = new Color();
 
@@ -622,6 +623,7 @@ namespace Cops_N_Robbers
             Global.player1.lives = 3; //current lives
             // Each new game starts with 3 lives, no score, one TNT and light levels.
             Global.score = 0;
+            nextLifeScore = 10000;
             numOfTNT = 1;
             isDark = false;
             levelNum = 1;
@@ -629,6 +631,7 @@ namespace Cops_N_Robbers
             ResetLevel();
 
             // The maze image must be rebuilt after the map reload in ResetLevel.
+            Global.mazeDisplay.image.Dispose();
             Global.mazeDisplay = DrawMazeOnce();
         }
 
@@ -803,6 +806,7 @@ namespace Cops_N_Robbers
             {
                 levelNum++;
                 ResetLevel();
+                Global.mazeDisplay.image.Dispose();
                 Global.mazeDisplay = DrawMazeOnce();
 
                 Global.player1.speed = playerMinSpeed + levelNum * playerSpeedFactor;
@@ -1177,11 +1181,12 @@ namespace Cops_N_Robbers
                 Global.bonusGrow = MathHelper.Clamp(Global.bonusGrow, 1, 5f);
 
                 //reward invulnerable lives
-                if (Global.score % 10000 == 0 && Global.score > 0)// 10k
+                if (Global.score >= nextLifeScore)// every 10k
                 {
                     Global.player1.lives++;
                     Global.player1.lives = (int)(MathHelper.Clamp(Global.player1.lives, 0, 5));
                     Global.score += 10;
+                    nextLifeScore += 10000;
                 }
 
                 // While invulnerable, activeLight is forced back to 2 every frame. This overrides
@@ -1552,6 +1557,7 @@ namespace Cops_N_Robbers
                     explosion.position = position;
                     explosion.frame = 0;
                     explosion.active = true;
+                    break;
                 }
             }
 
@@ -1983,11 +1989,11 @@ namespace Cops_N_Robbers
                 //chance to make a better choice
                 if (rand.NextDouble() > 0.25 || activeLight == 2)
                 {
-                    // The inner test checks canGoDown but adds Up, and in the non-ghost case it
-                    // adds Down with no openness check. DirMove still rejects a blocked heading.
+                    // Outside ghost mode the heading away from the car is added, and in ghost
+                    // mode the heading toward it, in both cases only while the way away is open.
                     if (sd.canGoUp != Keys.Escape && Global.ArcContainsAngle(MathHelper.Pi + MathHelper.PiOver2, MathHelper.PiOver2, Global.AngleTo(sd.startPos, Global.player1.startPos)))
                     {
-                        if (activeLight < 2)
+                        if (activeLight < 2 && sd.canGoDown != Keys.Escape)
                             clearDirections.Add(Keys.Down);
                         else if (sd.canGoDown != Keys.Escape)
                             clearDirections.Add(Keys.Up);
@@ -1995,7 +2001,7 @@ namespace Cops_N_Robbers
 
                     if (sd.canGoDown != Keys.Escape && Global.ArcContainsAngle(MathHelper.PiOver2, MathHelper.PiOver2, Global.AngleTo(sd.startPos, Global.player1.startPos)))
                     {
-                        if (activeLight < 2)
+                        if (activeLight < 2 && sd.canGoUp != Keys.Escape)
                             clearDirections.Add(Keys.Up);
                         else if (sd.canGoUp != Keys.Escape)
                             clearDirections.Add(Keys.Down);
@@ -2003,7 +2009,7 @@ namespace Cops_N_Robbers
 
                     if (sd.canGoLeft != Keys.Escape && Global.ArcContainsAngle(MathHelper.Pi, MathHelper.PiOver2, Global.AngleTo(sd.startPos, Global.player1.startPos))) //left
                     {
-                        if (activeLight < 2)
+                        if (activeLight < 2 && sd.canGoRight != Keys.Escape)
                             clearDirections.Add(Keys.Right);
                         else if (sd.canGoRight != Keys.Escape)
                             clearDirections.Add(Keys.Left);
@@ -2011,7 +2017,7 @@ namespace Cops_N_Robbers
 
                     if (sd.canGoRight != Keys.Escape && Global.ArcContainsAngle(0, MathHelper.PiOver2, Global.AngleTo(sd.startPos, Global.player1.startPos))) //right
                     {
-                        if (activeLight < 2)
+                        if (activeLight < 2 && sd.canGoLeft != Keys.Escape)
                             clearDirections.Add(Keys.Left);
                         else if (sd.canGoLeft != Keys.Escape)
                             clearDirections.Add(Keys.Right);
@@ -2391,6 +2397,7 @@ namespace Cops_N_Robbers
 
             Texture2DwithFormat final = new Texture2DwithFormat(graphics, true);
             final.image = new Texture2D(graphics.GraphicsDevice, output.Width, output.Height);
+            final.image.Dispose();
             // The returned texture is the render target itself, so it must not be drawn into
             // again.
             final.image = output;

@@ -153,7 +153,7 @@ namespace Cops_N_Robbers
         public Texture2DwithFormat Draw(GameTime gameTime)
         {
             graphics.GraphicsDevice.SetRenderTarget(outputScreen);
-            graphics.GraphicsDevice.DepthStencilState = new DepthStencilState() { DepthBufferEnable = true };
+            graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
             graphics.GraphicsDevice.Clear(ClearOptions.Target, new Color(0, 0, 0, 0), 0, 0);
 
             spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);

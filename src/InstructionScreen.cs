@@ -110,7 +110,7 @@ namespace Cops_N_Robbers
         {
             //Set the output rendering screen
             graphics.GraphicsDevice.SetRenderTarget(outputScreen);
-            graphics.GraphicsDevice.DepthStencilState = new DepthStencilState() { DepthBufferEnable = true };
+            graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
             // Cleared to fully transparent black so the returned target shows nothing when the
             // screen is inactive.
             graphics.GraphicsDevice.Clear(ClearOptions.Target, new Color(0, 0, 0, 0), 0, 0);

@@ -338,6 +338,7 @@ namespace Cops_N_Robbers
                             XNA_Global.masterIndex = (PlayerIndex)i;
 
                             showOptions = true;
+                            break;
                         }
                     }
                     #endregion

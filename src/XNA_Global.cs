@@ -67,6 +67,8 @@ namespace Cops_N_Robbers
 
                 foreach (TouchLocation tl in Global.touchCollection)
                 {
+                    // Only a touch that began this frame counts, so a held finger selects once.
+                    if (tl.State != TouchLocationState.Pressed) continue;
                     Vector2 currLocation = tl.Position;
 
                     // Hit test against a blue-button-sized box centred on the menu point; edges

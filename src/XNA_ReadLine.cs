@@ -186,10 +186,9 @@ namespace Cops_N_Robbers
             if (timer == 0 && inputLine.Length > 0 && (XNA_Global.kbs.IsKeyDown(Keys.Left) || XNA_Global.controllers[(int)XNA_Global.masterIndex].gamePadState.IsButtonDown(Buttons.DPadLeft) || gps.ThumbSticks.Left.X < -0.2f))
             {
                 int tempNum = -1;
+                // The picker's own order: 0 is the space, 1 to 26 the letters, 27 to 36 the digits.
                 if (inputLine.Length > 0)
-                    tempNum = inputLine.ToLower()[inputLine.Length - 1] - (int)'`';
-                if (tempNum < -30)
-                    tempNum = tempNum + (int)75;
+                    tempNum = " abcdefghijklmnopqrstuvwxyz0123456789".IndexOf(inputLine.ToLower()[inputLine.Length - 1]);
                 // Characters that do not map to a picker index leave the current selection
                 // unchanged.
                 if (tempNum > -1)

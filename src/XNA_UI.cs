@@ -313,9 +313,9 @@ namespace Cops_N_Robbers
         /// Changing padding or the view area rebuilds the render target at the view-area size; size
         /// is the view area plus padding on both sides.
         /// </summary>
-        public Vector2 Padding { set { padding = value; size = new Vector2(textViewArea.X + padding.X * 2, textViewArea.Y + padding.Y * 2); textWindow = new RenderTarget2D(graphDev, (int)textViewArea.X, (int)textViewArea.Y); } }
+        public Vector2 Padding { set { padding = value; size = new Vector2(textViewArea.X + padding.X * 2, textViewArea.Y + padding.Y * 2); textWindow.Dispose(); textWindow = new RenderTarget2D(graphDev, (int)textViewArea.X, (int)textViewArea.Y); } }
         Vector2 textViewArea;
-        public Vector2 TextviewArea { set { textViewArea = value; size = new Vector2(textViewArea.X + padding.X * 2, textViewArea.Y + padding.Y * 2); textWindow = new RenderTarget2D(graphDev, (int)textViewArea.X, (int)textViewArea.Y); } }
+        public Vector2 TextviewArea { set { textViewArea = value; size = new Vector2(textViewArea.X + padding.X * 2, textViewArea.Y + padding.Y * 2); textWindow.Dispose(); textWindow = new RenderTarget2D(graphDev, (int)textViewArea.X, (int)textViewArea.Y); } }
 
         public string UI_Value = "";
         public float xScrollBarValue;

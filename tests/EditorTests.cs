@@ -131,6 +131,13 @@ namespace Cops_N_Robbers.Tests
                 run.Click();
                 Assert.Equal(MapPiece.PoliceStation, Map[5, 5]);
                 Assert.Equal(MapPiece.None, Map[20, 11]);
+                // With the station painted over, the next one erases nothing.
+                Global.selectedDrawItem = MapPiece.Coin;
+                run.Click();
+                Global.selectedDrawItem = MapPiece.PoliceStation;
+                Cell(run, 9, 5);
+                run.Click();
+                Assert.Equal(MapPiece.Coin, Map[5, 5]);
 
                 Global.selectedDrawItem = MapPiece.Player;
                 Cell(run, 7, 4);

@@ -65,6 +65,27 @@ namespace Cops_N_Robbers.Tests
         }
 
         [Fact]
+        public void EveryTenThousandPointsGiveALife()
+        {
+            GameRunner.On(() =>
+            {
+                using (GameRunner run = GameRunner.StartPlaying())
+                {
+                    Global.score = 10000 - 25;
+                    DriveRightTo(run, 2);
+                    run.Frame();
+                    Assert.Equal(4, Global.player1.lives);
+
+                    // The next life comes at 20000, a score the bonus ten keeps it from landing on.
+                    Global.score += 10000 - 25;
+                    DriveRightTo(run, 3);
+                    run.Frame();
+                    Assert.Equal(5, Global.player1.lives);
+                }
+            });
+        }
+
+        [Fact]
         public void ACopThatReachesTheCarBustsIt()
         {
             GameRunner.On(() =>

@@ -34,6 +34,8 @@ namespace Cops_N_Robbers.Tests
                     Assert.False(GameRunner.Get<bool>(Global.startScreen, "showOptions"));
                     run.Press(Keys.Space);
                     Assert.True(GameRunner.Get<bool>(Global.startScreen, "showOptions"));
+                    // The keyboard's Space claims the menu for the first controller.
+                    Assert.Equal(PlayerIndex.One, XNA_Global.masterIndex);
                 }
             });
         }

@@ -204,6 +204,19 @@ namespace Cops_N_Robbers.Tests
                 Assert.Equal("", box.Message);
                 Assert.Equal("cash", box.Output());
                 Assert.False(box.HitEnter);
+
+                // Left takes the last character back into the picker: a space as the picker's
+                // blank, and a mark the picker has no place for as nothing.
+                foreach (Keys key in new[] { Keys.A, Keys.Space, Keys.Left })
+                    type(new[] { key });
+                Assert.Equal("a", box.Message);
+                Assert.Equal(" ", box.readLine.InputCharTemp);
+                for (int i = 0; i < 10; i++)
+                    type(new Keys[0]);
+                foreach (Keys key in new[] { Keys.OemPeriod, Keys.Left })
+                    type(new[] { key });
+                Assert.Equal("a", box.Message);
+                Assert.Equal("", box.readLine.InputCharTemp);
             });
         }
 
