@@ -12,6 +12,16 @@ using EasyStorage;
 
 namespace Cops_N_Robbers
 {
+    /// <summary>
+    /// Contract for interactive UI controls. They take the mouse position in screen pixels on every
+    /// Update.
+    /// </summary>
+    interface XNA_UI
+    {
+        void Update(GameTime gameTime, Point mousePos);
+        void Draw();
+    }
+
     public class SliderBar: XNA_UI
     {
         GraphicsDevice graphDev;
