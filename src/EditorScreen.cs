@@ -100,10 +100,8 @@ namespace Cops_N_Robbers
         /// </summary>
         public void AddCop(int x, int y, int imageRef)
         {
-            // The cop's MapPiece is computed as levelMap_MAX_X plus an offset, so the grid width
-            // constant also fixes which enum values the cops map to. Changing the width changes
-            // which piece a cop digit becomes.
-            levelMap[x, y] = (MapPiece)(levelMap_MAX_X + (imageRef % 5));
+            // The cop's MapPiece is Cop1 plus the offset.
+            levelMap[x, y] = (MapPiece)((int)MapPiece.Cop1 + (imageRef % 5));
             GameObject tmpCop = new GameObject();
             // Texture names are numbered from 1 while the offsets start at 0, which is why one is
             // added. The doubled slash is kept as it stands in the content path.
@@ -629,11 +627,11 @@ namespace Cops_N_Robbers
                     XNA_Global.controllers[(int)XNA_Global.masterIndex].buttonHitOnce(Buttons.DPadDown))
                     Global.selectedDrawItem++;
 
-                // The brush cycles through the enum. Stepping below 0 wraps to SundayDriver, and
-                // stepping above 47 wraps to None, so 47 is treated as the last piece number.
-                if ((int)Global.selectedDrawItem < 0)
+                // The brush cycles through the enum. Stepping below None wraps to SundayDriver, and
+                // stepping above SundayDriver wraps to None.
+                if (Global.selectedDrawItem < MapPiece.None)
                     Global.selectedDrawItem = MapPiece.SundayDriver;
-                if ((int)Global.selectedDrawItem > 47)
+                if (Global.selectedDrawItem > MapPiece.SundayDriver)
                     Global.selectedDrawItem = MapPiece.None;
 
                 if (XNA_Global.keyHitOnce(Keys.Back))
@@ -1165,9 +1163,8 @@ namespace Cops_N_Robbers
                             break;
                         case MapPiece.PoliceStation:
                             // The station's pixel position is set here and read back by Update to
-                            // find its cell. levelMap_MAX_Y is 24, the cell size, so these offsets
-                            // depend on the grid height staying 24.
-                            Global.policeStation.startPos = new Vector2(136 + levelMap_MAX_Y * j - 2, 72 + levelMap_MAX_Y * i - 12);
+                            // find its cell, using the same 24 px cell step.
+                            Global.policeStation.startPos = new Vector2(136 + 24 * j - 2, 72 + 24 * i - 12);
                             // The station and player are marked active only when their cell is
                             // found while drawing. The grid-clearing paths reset these flags, so
                             // they stay in step with the map.
@@ -1175,22 +1172,22 @@ namespace Cops_N_Robbers
                             break;
                         case MapPiece.Coin:
                             totalCoins++;
-                            spriteBatch.Draw(Global.coin, new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 12), null, Color.White, 0, new Vector2(Global.coin.Width / 2.0f, Global.coin.Height / 2.0f), 0.85f, SpriteEffects.None, 0.0f);
+                            spriteBatch.Draw(Global.coin, new Vector2(136 + 24 * j + 12, 72 + 24 * i + 12), null, Color.White, 0, new Vector2(Global.coin.Width / 2.0f, Global.coin.Height / 2.0f), 0.85f, SpriteEffects.None, 0.0f);
                             break;
                         case MapPiece.Money:
                             Global.moneySign.DrawFrame(spriteBatch, moneyFrame,
-                                    new Vector2(136 + levelMap_MAX_Y * j + 11, 72 + levelMap_MAX_Y * i + 10),
+                                    new Vector2(136 + 24 * j + 11, 72 + 24 * i + 10),
                                     Microsoft.Xna.Framework.Graphics.SpriteEffects.None,
                                     0.0f, 0.25f, 0.0f,
                                     Color.White);
                             break;
                         case MapPiece.StreetLight:
-                            spriteBatch.Draw(Global.center, new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 12), null, Color.White, 0, new Vector2(Global.center.Width / 2.0f, Global.center.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
-                            spriteBatch.Draw(Global.streetLight, new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 12), null, Color.White, 0, new Vector2(Global.streetLight.Width / 2.0f, Global.streetLight.Height / 2.0f), 1.0f, SpriteEffects.None, 0.0f);
-                            glowSpots.Add(new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 12));
+                            spriteBatch.Draw(Global.center, new Vector2(136 + 24 * j + 12, 72 + 24 * i + 12), null, Color.White, 0, new Vector2(Global.center.Width / 2.0f, Global.center.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
+                            spriteBatch.Draw(Global.streetLight, new Vector2(136 + 24 * j + 12, 72 + 24 * i + 12), null, Color.White, 0, new Vector2(Global.streetLight.Width / 2.0f, Global.streetLight.Height / 2.0f), 1.0f, SpriteEffects.None, 0.0f);
+                            glowSpots.Add(new Vector2(136 + 24 * j + 12, 72 + 24 * i + 12));
                             break;
                         case MapPiece.TNT:
-                            spriteBatch.Draw(Global.tnt, new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 10), null, Color.White, 0, new Vector2(Global.tnt.Width / 2.0f, Global.tnt.Height / 2.0f), 0.9f, SpriteEffects.None, 0.0f);
+                            spriteBatch.Draw(Global.tnt, new Vector2(136 + 24 * j + 12, 72 + 24 * i + 10), null, Color.White, 0, new Vector2(Global.tnt.Width / 2.0f, Global.tnt.Height / 2.0f), 0.9f, SpriteEffects.None, 0.0f);
                             break;
                         case MapPiece.Player:
                             // The player's grid start position is copied into the draw positions
@@ -1201,29 +1198,29 @@ namespace Cops_N_Robbers
                             Global.player1.active = true;
                             break;
                         case MapPiece.Cop1:
-                            spriteBatch.Draw(Global.copImages[0], new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 12), null, Color.White, 0, new Vector2(Global.copImages[0].Width / 2.0f, Global.copImages[0].Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
+                            spriteBatch.Draw(Global.copImages[0], new Vector2(136 + 24 * j + 12, 72 + 24 * i + 12), null, Color.White, 0, new Vector2(Global.copImages[0].Width / 2.0f, Global.copImages[0].Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
                             break;
                         case MapPiece.Cop2:
-                            spriteBatch.Draw(Global.copImages[1], new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 12), null, Color.White, 0, new Vector2(Global.copImages[1].Width / 2.0f, Global.copImages[1].Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
+                            spriteBatch.Draw(Global.copImages[1], new Vector2(136 + 24 * j + 12, 72 + 24 * i + 12), null, Color.White, 0, new Vector2(Global.copImages[1].Width / 2.0f, Global.copImages[1].Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
                             break;
                         case MapPiece.Cop3:
-                            spriteBatch.Draw(Global.copImages[2], new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 12), null, Color.White, 0, new Vector2(Global.copImages[2].Width / 2.0f, Global.copImages[2].Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
+                            spriteBatch.Draw(Global.copImages[2], new Vector2(136 + 24 * j + 12, 72 + 24 * i + 12), null, Color.White, 0, new Vector2(Global.copImages[2].Width / 2.0f, Global.copImages[2].Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
                             break;
                         case MapPiece.Cop4:
-                            spriteBatch.Draw(Global.copImages[3], new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 12), null, Color.White, 0, new Vector2(Global.copImages[3].Width / 2.0f, Global.copImages[3].Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
+                            spriteBatch.Draw(Global.copImages[3], new Vector2(136 + 24 * j + 12, 72 + 24 * i + 12), null, Color.White, 0, new Vector2(Global.copImages[3].Width / 2.0f, Global.copImages[3].Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
                             break;
                         case MapPiece.Cop5:
-                            spriteBatch.Draw(Global.copImages[4], new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 12), null, Color.White, 0, new Vector2(Global.copImages[4].Width / 2.0f, Global.copImages[4].Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
+                            spriteBatch.Draw(Global.copImages[4], new Vector2(136 + 24 * j + 12, 72 + 24 * i + 12), null, Color.White, 0, new Vector2(Global.copImages[4].Width / 2.0f, Global.copImages[4].Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
                             break;
                         case MapPiece.SundayDriver:
-                            spriteBatch.Draw(Global.sundayDriverImage, new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 12), null, Color.White, 0, new Vector2(Global.sundayDriverImage.Width / 2.0f, Global.sundayDriverImage.Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
+                            spriteBatch.Draw(Global.sundayDriverImage, new Vector2(136 + 24 * j + 12, 72 + 24 * i + 12), null, Color.White, 0, new Vector2(Global.sundayDriverImage.Width / 2.0f, Global.sundayDriverImage.Height / 2.0f), new Vector2(0.4f, 0.4f), SpriteEffects.None, 0.0f);
                             break;
                     }
 
-                    // Cell positions use the same 24 px step, which here happens to equal
-                    // levelMap_MAX_Y: cell (2,1) is centred at (136+48+12, 72+24+12) = (196,108).
+                    // Cell positions use the same 24 px step: cell (2,1) is centred at
+                    // (136+48+12, 72+24+12) = (196,108).
                     if (levelMap[j, i] != MapPiece.None)
-                        spriteBatch.Draw(tmpTex, new Vector2(136 + levelMap_MAX_Y * j + 12, 72 + levelMap_MAX_Y * i + 12), null, Color.White, rot, new Vector2(tmpTex.Width / 2.0f, tmpTex.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
+                        spriteBatch.Draw(tmpTex, new Vector2(136 + 24 * j + 12, 72 + 24 * i + 12), null, Color.White, rot, new Vector2(tmpTex.Width / 2.0f, tmpTex.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
                 }
             }
 

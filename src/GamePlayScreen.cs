@@ -134,10 +134,10 @@ namespace Cops_N_Robbers
             Global.pauseScreen.Initialize();
 
             //level declaration
-            levelMap = new MapPiece[levelMap_MAX_X, 24];
+            levelMap = new MapPiece[levelMap_MAX_X, levelMap_MAX_Y];
 
             //initialize level
-            for (int y = 0; y < 24; y++)
+            for (int y = 0; y < levelMap_MAX_Y; y++)
             {
                 for (int x = 0; x < levelMap_MAX_X; x++)
                 {
@@ -327,7 +327,7 @@ namespace Cops_N_Robbers
                 foreach (string line in lines)
                 {
                     // Input past 24 rows or 42 columns is ignored.
-                    if (levelY >= 24)
+                    if (levelY >= levelMap_MAX_Y)
                         break;
 
                     string[] words = line.Split(delimiterChars);
@@ -1587,7 +1587,7 @@ namespace Cops_N_Robbers
             if (dir == Keys.Up && car.endPos.Y - 1 >= 0)
                 y = -1;
 
-            if (dir == Keys.Down && car.endPos.Y + 1 < 24)
+            if (dir == Keys.Down && car.endPos.Y + 1 < levelMap_MAX_Y)
                 y = 1;
 
             if (dir == Keys.Left && car.endPos.X - 1 >= 0)
@@ -1607,7 +1607,7 @@ namespace Cops_N_Robbers
             if (dir == Keys.Up && car.endPos.Y - 1 < 0)
                 set = false;
 
-            if (dir == Keys.Down && car.endPos.Y + 1 >= 24)
+            if (dir == Keys.Down && car.endPos.Y + 1 >= levelMap_MAX_Y)
                 set = false;
 
             if (dir == Keys.Left && car.endPos.X - 1 < 0)
@@ -1714,7 +1714,7 @@ namespace Cops_N_Robbers
             if (cop.startPos.Y - 1 > 0 && DirCheck(cop, Keys.Up))
                 cop.canGoUp = Keys.Up;
 
-            if (cop.startPos.Y + 1 < 24 && DirCheck(cop, Keys.Down))
+            if (cop.startPos.Y + 1 < levelMap_MAX_Y && DirCheck(cop, Keys.Down))
                 cop.canGoDown = Keys.Down;
 
             if (cop.startPos.X - 1 > 0 && DirCheck(cop, Keys.Left))
@@ -1903,7 +1903,7 @@ namespace Cops_N_Robbers
             spot.X = (int)spot.X;
             spot.Y = (int)spot.Y;
 
-            if ((int)spot.X < 0 || (int)spot.X >= levelMap_MAX_X || (int)spot.Y < 0 || (int)spot.Y >= 24)
+            if ((int)spot.X < 0 || (int)spot.X >= levelMap_MAX_X || (int)spot.Y < 0 || (int)spot.Y >= levelMap_MAX_Y)
                 return;
 
             // Spikes only drop on open road, coin or money cells. A blocked pick cancels this
@@ -1947,7 +1947,7 @@ namespace Cops_N_Robbers
             if (sd.startPos.Y - 1 > 0 && DirCheck(sd, Keys.Up))
                 sd.canGoUp = Keys.Up;
 
-            if (sd.startPos.Y + 1 < 24 && DirCheck(sd, Keys.Down))
+            if (sd.startPos.Y + 1 < levelMap_MAX_Y && DirCheck(sd, Keys.Down))
                 sd.canGoDown = Keys.Down;
 
             if (sd.startPos.X - 1 > 0 && DirCheck(sd, Keys.Left))
@@ -2144,29 +2144,29 @@ namespace Cops_N_Robbers
                 spriteBatch.Draw(Global.outerHorizontal, Global.NewVector(new Vector2(124 + pieceSize / 2 + pieceSize * x + pieceSize / 2, 60)), null, Color.White, 0, Global.centerImage(Global.outerHorizontal), Global.NewScale(scale), SpriteEffects.None, 0);
 
             //top corner
-            spriteBatch.Draw(Global.innerCorner, Global.NewVector(new Vector2(124 + pieceSize / 2 + pieceSize * 42 + pieceSize / 2, 60)), null, Color.White, 0, Global.centerImage(Global.innerCorner), Global.NewScale(scale), SpriteEffects.None, 0);
+            spriteBatch.Draw(Global.innerCorner, Global.NewVector(new Vector2(124 + pieceSize / 2 + pieceSize * levelMap_MAX_X + pieceSize / 2, 60)), null, Color.White, 0, Global.centerImage(Global.innerCorner), Global.NewScale(scale), SpriteEffects.None, 0);
 
-            for (int y = 0; y < 24; y++)
+            for (int y = 0; y < levelMap_MAX_Y; y++)
             {
                 spriteBatch.Draw(Global.outerVertical, Global.NewVector(new Vector2(124, 48 + pieceSize + pieceSize * y + pieceSize / 2)), null, Color.White, MathHelper.Pi, Global.centerImage(Global.outerVertical), Global.NewScale(scale), SpriteEffects.None, 0);
 
-                spriteBatch.Draw(Global.outerVertical, Global.NewVector(new Vector2(124 + pieceSize / 2 + pieceSize * 42 + pieceSize / 2, 48 + pieceSize + pieceSize * y + pieceSize / 2)), null, Color.White, 0, Global.centerImage(Global.outerVertical), Global.NewScale(scale), SpriteEffects.None, 0);
+                spriteBatch.Draw(Global.outerVertical, Global.NewVector(new Vector2(124 + pieceSize / 2 + pieceSize * levelMap_MAX_X + pieceSize / 2, 48 + pieceSize + pieceSize * y + pieceSize / 2)), null, Color.White, 0, Global.centerImage(Global.outerVertical), Global.NewScale(scale), SpriteEffects.None, 0);
             }
 
             //bottom corner
-            spriteBatch.Draw(Global.innerCorner, Global.NewVector(new Vector2(124, 48 + pieceSize + pieceSize * 24 + pieceSize / 2)), null, Color.White, MathHelper.Pi, Global.centerImage(Global.innerCorner), Global.NewScale(scale), SpriteEffects.None, 0);
+            spriteBatch.Draw(Global.innerCorner, Global.NewVector(new Vector2(124, 48 + pieceSize + pieceSize * levelMap_MAX_Y + pieceSize / 2)), null, Color.White, MathHelper.Pi, Global.centerImage(Global.innerCorner), Global.NewScale(scale), SpriteEffects.None, 0);
 
             for (int x = 0; x < levelMap_MAX_X; x++)
-                spriteBatch.Draw(Global.outerHorizontal, Global.NewVector(new Vector2(124 + pieceSize / 2 + pieceSize * x + pieceSize / 2, 48 + pieceSize + pieceSize * 24 + pieceSize / 2)), null, Color.White, MathHelper.Pi, Global.centerImage(Global.outerHorizontal), Global.NewScale(scale), SpriteEffects.None, 0);
+                spriteBatch.Draw(Global.outerHorizontal, Global.NewVector(new Vector2(124 + pieceSize / 2 + pieceSize * x + pieceSize / 2, 48 + pieceSize + pieceSize * levelMap_MAX_Y + pieceSize / 2)), null, Color.White, MathHelper.Pi, Global.centerImage(Global.outerHorizontal), Global.NewScale(scale), SpriteEffects.None, 0);
 
             //bottom corner
-            spriteBatch.Draw(Global.innerCorner, Global.NewVector(new Vector2(124 + pieceSize / 2 + pieceSize * 42 + pieceSize / 2, 48 + pieceSize + pieceSize * 24 + pieceSize / 2)), null, Color.White, MathHelper.PiOver2, Global.centerImage(Global.innerCorner), Global.NewScale(scale), SpriteEffects.None, 0);
+            spriteBatch.Draw(Global.innerCorner, Global.NewVector(new Vector2(124 + pieceSize / 2 + pieceSize * levelMap_MAX_X + pieceSize / 2, 48 + pieceSize + pieceSize * levelMap_MAX_Y + pieceSize / 2)), null, Color.White, MathHelper.PiOver2, Global.centerImage(Global.innerCorner), Global.NewScale(scale), SpriteEffects.None, 0);
 
             // Glow spots are rebuilt with the maze, so stale lights from the last level are
             // dropped.
             glowSpots.Clear();
             //program maze here
-            for (int y = 0; y < 24; y++)
+            for (int y = 0; y < levelMap_MAX_Y; y++)
             {
                 for (int x = 0; x < levelMap_MAX_X; x++)
                 {
@@ -2447,7 +2447,7 @@ namespace Cops_N_Robbers
             //draw maze things
             totalCoins = 0;
 
-            for (int y = 0; y < 24; y++)
+            for (int y = 0; y < levelMap_MAX_Y; y++)
             {
                 for (int x = 0; x < levelMap_MAX_X; x++)
                 {
