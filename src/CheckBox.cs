@@ -131,16 +131,16 @@ namespace Cops_N_Robbers
                 uiSpriteDim = new Rectangle(
                     (int)(position.X - (selectedImage.Width * selectedImageScale.X) / 2),
                     (int)(position.Y - (selectedImage.Height * selectedImageScale.Y) / 2),
-                    (int)((float)selectedImage.Width * selectedImageScale.X),
-                    (int)((float)selectedImage.Height * selectedImageScale.Y));
+                    (int)(selectedImage.Width * selectedImageScale.X),
+                    (int)(selectedImage.Height * selectedImageScale.Y));
             }
             else
             {   //represents the target image as unselected image
                 uiSpriteDim = new Rectangle(
                     (int)(position.X - (unselectedImage.Width * unselectedImageScale.X) / 2),
                     (int)(position.Y - (unselectedImage.Height * unselectedImageScale.Y) / 2),
-                    (int)((float)unselectedImage.Width * unselectedImageScale.X),
-                    (int)((float)unselectedImage.Height * unselectedImageScale.Y));
+                    (int)(unselectedImage.Width * unselectedImageScale.X),
+                    (int)(unselectedImage.Height * unselectedImageScale.Y));
             }
 
             //true if mouse hovering over the image

@@ -573,8 +573,8 @@ namespace Cops_N_Robbers
                     int x = (int)((Global.mousePos.X - 148.0f + 12.0f) / 24.0f);
                     int y = (int)((Global.mousePos.Y - 84.0f + 12.0f) / 24.0f);
 
-                    x = (int)MathHelper.Clamp((float)x, 0, 41);
-                    y = (int)MathHelper.Clamp((float)y, 0, 23);
+                    x = MathHelper.Clamp(x, 0, 41);
+                    y = MathHelper.Clamp(y, 0, 23);
                     // The selector is drawn at the cell's centre: 136 + 24x + 12, and 72 + 24y +
                     // 12.
                     selectorboxPosition = new Vector2(136 + (24 * x) + 12, 72 + (24 * y) + 12);
@@ -994,20 +994,20 @@ namespace Cops_N_Robbers
             spriteBatch.Draw(Global.innerCorner, new Vector2(124.0f, 60.0f), null, Color.White, -MathHelper.Pi / 2.0f, new Vector2(Global.innerCorner.Width / 2.0f, Global.innerCorner.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
 
             for (int i = 0; i < levelMap_MAX_X; i++)
-                spriteBatch.Draw(Global.outerHorizontal, new Vector2((float)(136 + 24 * i + 12), 60.0f), null, Color.White, 0, new Vector2(Global.outerHorizontal.Width / 2.0f, Global.outerHorizontal.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(Global.outerHorizontal, new Vector2(136 + 24 * i + 12, 60.0f), null, Color.White, 0, new Vector2(Global.outerHorizontal.Width / 2.0f, Global.outerHorizontal.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
             
             spriteBatch.Draw(Global.innerCorner, new Vector2(1156.0f, 60.0f), null, Color.White, 0, new Vector2(Global.innerCorner.Width / 2.0f, Global.innerCorner.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
 
             for (int i = 0; i < levelMap_MAX_Y; i++)
             {
-                spriteBatch.Draw(Global.outerVertical, new Vector2(124.0f, (float)(72 + 24 * i + 12)), null, Color.White, MathHelper.Pi, new Vector2(Global.outerVertical.Width / 2.0f, Global.outerVertical.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
-                spriteBatch.Draw(Global.outerVertical, new Vector2(1156.0f, (float)(72 + 24 * i + 12)), null, Color.White, 0, new Vector2(Global.outerVertical.Width / 2.0f, Global.outerVertical.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(Global.outerVertical, new Vector2(124.0f, 72 + 24 * i + 12), null, Color.White, MathHelper.Pi, new Vector2(Global.outerVertical.Width / 2.0f, Global.outerVertical.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(Global.outerVertical, new Vector2(1156.0f, 72 + 24 * i + 12), null, Color.White, 0, new Vector2(Global.outerVertical.Width / 2.0f, Global.outerVertical.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
             }
             
             spriteBatch.Draw(Global.innerCorner, new Vector2(124.0f, 660.0f), null, Color.White, MathHelper.Pi, new Vector2(Global.innerCorner.Width / 2.0f, Global.innerCorner.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
 
             for (int i = 0; i < levelMap_MAX_X; i++)
-                spriteBatch.Draw(Global.outerHorizontal, new Vector2((float)(136 + 24 * i + 12), 660.0f), null, Color.White, MathHelper.Pi, new Vector2(Global.outerHorizontal.Width / 2.0f, Global.outerHorizontal.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(Global.outerHorizontal, new Vector2(136 + 24 * i + 12, 660.0f), null, Color.White, MathHelper.Pi, new Vector2(Global.outerHorizontal.Width / 2.0f, Global.outerHorizontal.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
             
             spriteBatch.Draw(Global.innerCorner, new Vector2(1156.0f, 660.0f), null, Color.White, MathHelper.Pi / 2.0f, new Vector2(Global.innerCorner.Width / 2.0f, Global.innerCorner.Height / 2.0f), 0.5f, SpriteEffects.None, 0.0f);
 
@@ -1139,7 +1139,7 @@ namespace Cops_N_Robbers
                             break;
                         case MapPiece.SingleEndCapLeft:
                             tmpTex = Global.singleEndCap;
-                            rot = MathHelper.Pi / 2.0f;;
+                            rot = MathHelper.Pi / 2.0f;
                             break;
                         case MapPiece.SingleEndCapRight:
                             tmpTex = Global.singleEndCap;
@@ -1302,7 +1302,7 @@ namespace Cops_N_Robbers
 
             Texture2D tempTex = Global.blank;
             Vector2 tempScale = new Vector2(0.5f, 0.5f);
-            float rotJunk = 0.0f;
+            float tempRot = 0.0f;
 
             // The help text is centred on (1343,325) by its measured size, so adding lines grows
             // it both upward and downward.
@@ -1320,139 +1320,139 @@ namespace Cops_N_Robbers
                     break;
                 case MapPiece.Center:
                     tempTex = Global.center;
-                    rotJunk = 0.0f;
+                    tempRot = 0.0f;
                     break;
                 case MapPiece.CenterAloneBig:
                     tempTex = Global.centerAloneBig;
-                    rotJunk = 0.0f;
+                    tempRot = 0.0f;
                     break;
                 case MapPiece.CenterAloneSmall:
                     tempTex = Global.centerAloneSmall;
-                    rotJunk = 0.0f;
+                    tempRot = 0.0f;
                     break;
                 case MapPiece.TopLeft:
                     tempTex = Global.outerCorner;
-                    rotJunk = MathHelper.Pi;
+                    tempRot = MathHelper.Pi;
                     break;
                 case MapPiece.TopRight:
                     tempTex = Global.outerCorner;
-                     rotJunk = MathHelper.Pi / 2.0f;                    
+                     tempRot = MathHelper.Pi / 2.0f;                    
                      break;
                 case MapPiece.BottomLeft:
                     tempTex = Global.outerCorner;
-                    rotJunk = MathHelper.Pi * 3.0f / 2.0f;
+                    tempRot = MathHelper.Pi * 3.0f / 2.0f;
                     break;
                 case MapPiece.BottomRight:
                     tempTex = Global.outerCorner;
-                    rotJunk = 0.0f;
+                    tempRot = 0.0f;
                     break;
                 case MapPiece.CornerTopLeft:
                     tempTex = Global.innerCorner;
-                    rotJunk = MathHelper.Pi / 2.0f;  
+                    tempRot = MathHelper.Pi / 2.0f;  
                     break;
                 case MapPiece.CornerTopRight:
                     tempTex = Global.innerCorner;
-                    rotJunk = MathHelper.Pi;  
+                    tempRot = MathHelper.Pi;  
                     break;
                 case MapPiece.CornerBottomLeft:
                     tempTex = Global.innerCorner;
-                    rotJunk = 0.0f;  
+                    tempRot = 0.0f;  
                     break;
                 case MapPiece.CornerBottomRight:
                     tempTex = Global.innerCorner;
-                    rotJunk = -MathHelper.Pi / 2.0f;  
+                    tempRot = -MathHelper.Pi / 2.0f;  
                     break;
                 case MapPiece.HorizontalTop:
                     tempTex = Global.outerHorizontal;
-                    rotJunk = MathHelper.Pi;
+                    tempRot = MathHelper.Pi;
                     break;
                 case MapPiece.HorizontalBottom:
                     tempTex = Global.outerHorizontal;
-                    rotJunk = 0.0f;
+                    tempRot = 0.0f;
                     break;
                 case MapPiece.VerticalLeft:
                     tempTex = Global.outerVertical;
-                    rotJunk = 0.0f; 
+                    tempRot = 0.0f; 
                     break;
                 case MapPiece.VerticalRight:
                     tempTex = Global.outerVertical;
-                    rotJunk = MathHelper.Pi;
+                    tempRot = MathHelper.Pi;
                     break;
                 case MapPiece.JunctionUp:
                     tempTex = Global.singleJunction;
-                    rotJunk = MathHelper.Pi;
+                    tempRot = MathHelper.Pi;
                     break;
                 case MapPiece.JunctionDown:
                     tempTex = Global.singleJunction;
-                    rotJunk = 0.0f;
+                    tempRot = 0.0f;
                     break;
                 case MapPiece.JunctionLeft:
                     tempTex = Global.singleJunction;
-                    rotJunk = MathHelper.Pi / 2.0f;
+                    tempRot = MathHelper.Pi / 2.0f;
                     break;
                 case MapPiece.JunctionRight:
                     tempTex = Global.singleJunction;
-                    rotJunk = -MathHelper.Pi / 2.0f;
+                    tempRot = -MathHelper.Pi / 2.0f;
                     break;
                 case MapPiece.SingleWallVertical:
                     tempTex = Global.singleWall;
-                    rotJunk = 0.0f;
+                    tempRot = 0.0f;
                     break;
                 case MapPiece.SingleWallHorizontal:
                     tempTex = Global.singleWall;
-                    rotJunk = MathHelper.Pi / 2.0f;
+                    tempRot = MathHelper.Pi / 2.0f;
                     break;
                 case MapPiece.SingleCross:
                     tempTex = Global.singleCross;
-                    rotJunk = 0.0f;
+                    tempRot = 0.0f;
                     break;
                 case MapPiece.SingleCornerTopLeft:
                     tempTex = Global.singleCorner;
-                    rotJunk = MathHelper.Pi;
+                    tempRot = MathHelper.Pi;
                     break;
                 case MapPiece.SingleCornerTopRight:
                     tempTex = Global.singleCorner;
-                    rotJunk = -MathHelper.Pi / 2.0f;
+                    tempRot = -MathHelper.Pi / 2.0f;
                     break;
                 case MapPiece.SingleCornerBottomLeft:
                     tempTex = Global.singleCorner;
-                    rotJunk = MathHelper.Pi / 2.0f;
+                    tempRot = MathHelper.Pi / 2.0f;
                     break;
                 case MapPiece.SingleCornerBottomRight:
                     tempTex = Global.singleCorner;
-                    rotJunk = 0.0f;
+                    tempRot = 0.0f;
                     break;
                 case MapPiece.SingleEndCapUp:
                     tempTex = Global.singleEndCap;
-                    rotJunk = MathHelper.Pi;
+                    tempRot = MathHelper.Pi;
                     break;
                 case MapPiece.SingleEndCapDown:
                     tempTex = Global.singleEndCap;
-                    rotJunk = 0.0f;
+                    tempRot = 0.0f;
                     break;
                 case MapPiece.SingleEndCapLeft:
                     tempTex = Global.singleEndCap;
-                    rotJunk = MathHelper.Pi / 2.0f; ;
+                    tempRot = MathHelper.Pi / 2.0f;
                     break;
                 case MapPiece.SingleEndCapRight:
                     tempTex = Global.singleEndCap;
-                    rotJunk = -MathHelper.Pi / 2.0f;
+                    tempRot = -MathHelper.Pi / 2.0f;
                     break;
                 case MapPiece.SingleTUp:
                     tempTex = Global.singleT;
-                    rotJunk = -MathHelper.Pi / 2.0f;
+                    tempRot = -MathHelper.Pi / 2.0f;
                     break;
                 case MapPiece.SingleTDown:
                     tempTex = Global.singleT;
-                    rotJunk = MathHelper.Pi / 2.0f;
+                    tempRot = MathHelper.Pi / 2.0f;
                     break;
                 case MapPiece.SingleTLeft:
                     tempTex = Global.singleT;
-                    rotJunk = MathHelper.Pi;
+                    tempRot = MathHelper.Pi;
                     break;
                 case MapPiece.SingleTRight:
                     tempTex = Global.singleT;
-                    rotJunk = 0.0f;
+                    tempRot = 0.0f;
                     break;
                 case MapPiece.PoliceStation:
                     spriteBatch.Draw(Global.policeStation.image,
@@ -1512,7 +1512,7 @@ namespace Cops_N_Robbers
 
             // The shared brush preview is drawn after the switch, on top of any special-case
             // sprite, with Global.blank for pieces that draw themselves.
-            spriteBatch.Draw(tempTex, new Vector2(1345.0f, 675.0f), null, Color.White, rotJunk, new Vector2(tempTex.Width / 2.0f, tempTex.Height / 2.0f), tempScale, SpriteEffects.None, 0.0f);
+            spriteBatch.Draw(tempTex, new Vector2(1345.0f, 675.0f), null, Color.White, tempRot, new Vector2(tempTex.Width / 2.0f, tempTex.Height / 2.0f), tempScale, SpriteEffects.None, 0.0f);
             spriteBatch.Draw(Global.selectorBox, selectorboxPosition, null, Color.White, 0.0f, new Vector2(Global.selectorBox.Width / 2.0f, Global.selectorBox.Height / 2.0f), 0.45f, SpriteEffects.None, 0.0f);
             spriteBatch.End();
 

@@ -390,8 +390,8 @@ namespace Cops_N_Robbers
                 Mouse.SetPosition(mousePoint.X, mousePoint.Y);
             }
 
-            Global.mousePointer.position = new Vector2((float)(XNA_Global.ms.X),
-                                                            (float)(XNA_Global.ms.Y));
+            Global.mousePointer.position = new Vector2(XNA_Global.ms.X,
+                                                            XNA_Global.ms.Y);
             
 
             // EXIT GAME

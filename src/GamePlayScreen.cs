@@ -304,7 +304,7 @@ namespace Cops_N_Robbers
             level--;
             // Map numbers wrap every maxLevelNum levels. Level 9 becomes (8 % 8) + 1 = 1, and
             // level 16 becomes (15 % 8) + 1 = 8, so the game can go on past the last map file.
-            level = ((int)((float)level % (float)maxLevelNum)) + 1;
+            level = level % maxLevelNum + 1;
 
             levelDataFile = "level" + level;
 
@@ -444,7 +444,7 @@ namespace Cops_N_Robbers
             //set the delimiters to look at
             char[] delimiterChars = { ',', ':', '\t' };
 
-            string[] lines = File_ReadAllLines("Content/Highscores/highscores.csv"); ;
+            string[] lines = File_ReadAllLines("Content/Highscores/highscores.csv");
             ScoreEntry newScore;
             foreach (string line in lines)
             {
@@ -652,7 +652,7 @@ namespace Cops_N_Robbers
             {
                 // Pre-game and post-game timers use a fixed 1/60 s step instead of elapsed time.
                 // The 3 second pre-game countdown is 180 updates.
-                preGameTimer -= (float)0.016666668f;
+                preGameTimer -= 0.016666668f;
             }
             else if (isPreGame && preGameTimer <= 0)
             {
@@ -672,7 +672,7 @@ namespace Cops_N_Robbers
 
             if (isFlashing && indicatorTimer > 0)
             {
-                indicatorTimer -= (float)0.016666668f;
+                indicatorTimer -= 0.016666668f;
 
                 // Each update advances the ring image Ring3 → Ring1 → Ring2 → Ring3. The loop
                 // lasts three frames and runs for indicatorTimer, 2 s at the fixed step.
@@ -702,7 +702,7 @@ namespace Cops_N_Robbers
 
             if (isPostGame && postGameTimer > 0)
             {
-                postGameTimer -= (float)0.016666668f;
+                postGameTimer -= 0.016666668f;
             }
             //end of pre/post game
 
@@ -850,7 +850,7 @@ namespace Cops_N_Robbers
                     if ((levelNum - 1) / maxLevelNum < cop.activateLevel)
                         continue;
 
-                    float siren_volume_temp = MathHelper.Clamp(Global.explosion_volume * Global.masterVolume.UI_Value, 0f, 1f);
+                    float explosion_volume_temp = MathHelper.Clamp(Global.explosion_volume * Global.masterVolume.UI_Value, 0f, 1f);
 
                     // Cops run into lit TNT on either the tile they are leaving or the tile they
                     // are entering, so two checks are needed. The TNT is used up, the cop returns
@@ -859,7 +859,7 @@ namespace Cops_N_Robbers
                     {
                         Global.explosion_sfx_inst = Global.explosion_sfx.CreateInstance();
                         Global.explosion_sfx_inst.Play();
-                        Global.explosion_sfx_inst.Volume = siren_volume_temp;
+                        Global.explosion_sfx_inst.Volume = explosion_volume_temp;
 
                         levelMap[(int)cop.startPos.X, (int)cop.startPos.Y] = MapPiece.None;
 
@@ -880,7 +880,7 @@ namespace Cops_N_Robbers
                     {
                         Global.explosion_sfx_inst = Global.explosion_sfx.CreateInstance();
                         Global.explosion_sfx_inst.Play();
-                        Global.explosion_sfx_inst.Volume = siren_volume_temp;
+                        Global.explosion_sfx_inst.Volume = explosion_volume_temp;
 
                         levelMap[(int)cop.endPos.X, (int)cop.endPos.Y] = MapPiece.None;
 
@@ -2418,7 +2418,7 @@ namespace Cops_N_Robbers
 
             //count down timer
             if (Global.gameState[Global.currentIndex] != GameState.Pause)
-                demoTimer += (float)0.016666668f;
+                demoTimer += 0.016666668f;
 
             if (demoTimer > Global.totalDemoTime)
                 demoTimer = Global.totalDemoTime;
@@ -2638,7 +2638,7 @@ namespace Cops_N_Robbers
 
                 foreach (StreetLightGlow glow in glowSpots)
                 {
-                    color.A = (byte)((float)255 * glow.waver);
+                    color.A = (byte)(255 * glow.waver);
 
                     spriteBatch.Draw(Global.lightGlow, Global.NewVector(glow.position), null, color, 0, Global.centerImage(Global.lightGlow), Global.NewVector(new Vector2(3f, 3f)), SpriteEffects.None, 0);
                 }

@@ -167,7 +167,7 @@ namespace Cops_N_Robbers
                     Global.singleJunction = Content.Load<Texture2D>("MapPieces//crsj");
                     break;
                 case 23:
-                    Global.singleT = Content.Load<Texture2D>("MapPieces//crst2"); ;
+                    Global.singleT = Content.Load<Texture2D>("MapPieces//crst2");
                     break;
                 case 24:
                     Global.player1.image = Content.Load<Texture2D>("Cars//crsd");
@@ -214,22 +214,19 @@ namespace Cops_N_Robbers
                     Global.coin = Content.Load<Texture2D>("ScoreItems//crcoin");
                     break;
                 case 37:
-                    Texture2D temp = Content.Load<Texture2D>("ScoreItems//crdollarsprite");
                     // The numbers after the texture are passed straight to the Animation
                     // constructor. The 128, 128 and 32, 32 pairs match the square sprite frame
                     // sizes used here.
-                    Global.moneySign = new Animation(temp, 128, 128, 4, 9);
+                    Global.moneySign = new Animation(Content.Load<Texture2D>("ScoreItems//crdollarsprite"), 128, 128, 4, 9);
                     break;
                 case 38:
-                    Texture2D temp1 = Content.Load<Texture2D>("ScoreItems//crspk");
-                    Global.tntSparks = new Animation(temp1, 32, 32, 1, 5);
+                    Global.tntSparks = new Animation(Content.Load<Texture2D>("ScoreItems//crspk"), 32, 32, 1, 5);
                     break;
                 case 39:
                     Global.tnt = Content.Load<Texture2D>("ScoreItems//crtnt");
                     break;
                 case 40:
-                    Texture2D temp2 = Content.Load<Texture2D>("ScoreItems//explosion04");
-                    Global.explosionAni = new Animation(temp2, 128, 128, 4, 5);
+                    Global.explosionAni = new Animation(Content.Load<Texture2D>("ScoreItems//explosion04"), 128, 128, 4, 5);
                     break;
                 case 41:
                     Global.selectorBox = Content.Load<Texture2D>("whitebox");
@@ -300,7 +297,7 @@ namespace Cops_N_Robbers
                     Global.songList[0] = Content.Load<Song>("Music//CopsNRobbers_Dollars");
                     break;
                 case 63:
-                    Global.songList[1] = Content.Load<Song>("Music//CopsNRobbers_AnotherStart"); ;
+                    Global.songList[1] = Content.Load<Song>("Music//CopsNRobbers_AnotherStart");
                     break;
                 case 64:
                     Global.songList[2] = Content.Load<Song>("Music//CopsNRobbers_ILikeMoney_Revised");

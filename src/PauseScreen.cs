@@ -326,7 +326,7 @@ namespace Cops_N_Robbers
                              0);
 
 
-            Vector2 stringLoation, stringOrigin;
+            Vector2 stringOrigin;
 
             // draw menu items
 
