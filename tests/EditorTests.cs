@@ -58,6 +58,8 @@ namespace Cops_N_Robbers.Tests
                 Assert.Equal(MapPiece.Center, Map[0, 0]);
                 Assert.Equal(MapPiece.Coin, Map[2, 1]);
                 Assert.Equal(MapPiece.PoliceStation, Map[20, 11]);
+                // A cop digit 0 in the file becomes the Cop1 piece.
+                Assert.Equal(MapPiece.Cop1, Map[40, 1]);
             });
         }
 
